@@ -1,11 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public interface IImpact
-{
-	void ImpactPoint(Vector3 point);
-}
-
 /// <summary>
 /// Player tank. Reads keyboard, touch and mouse to aim the turret and gun, fires shells, and
 /// applies the upgrade levels from playerData once in Awake.

@@ -121,6 +121,12 @@ public class Terra : MonoBehaviour {
         }
     }
 
+    // TerrainData outlives the scene, so the maps are put back when the level goes.
+    private void OnDestroy()
+    {
+        restoreData();
+    }
+
     public void restoreData()
     {
         tData.SetAlphamaps(0, 0, alphamap);

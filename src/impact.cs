@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public interface ITakeDamage
-{
-	void TakeDamage(float damage);
-}
-
-
 /// <summary>
 /// Shell. On its first trigger contact it damages tanks in the blast radius, spawns an explosion
 /// and hides itself.
@@ -94,6 +88,10 @@ public class impact : MonoBehaviour {
         mc.enabled = false;
 
         Destroy(gameObject, 1.2f); //wait for explosion to appear
+
+        Terra terra = other.GetComponent<Terra>();
+        if (terra)
+            terra.TerraForm(transform.position);
     }
 
     float CalculateDamage(Vector3 targetPosition) {

@@ -51,6 +51,7 @@ public class playerData : MonoBehaviour
 			totalDamage = PlayerPrefs.GetInt ("totalDamage", 0);
 
 			mute = PlayerPrefs.GetInt ("mute", 0);
+			AudioListener.volume = mute > 0 ? 0 : 1;
 
 			// Level is never loaded or saved, so every launch starts at level 1.
 			level = 1;
@@ -78,6 +79,7 @@ public class playerData : MonoBehaviour
 		} else {
 			mute = 0;
 		}
+		AudioListener.volume = mute > 0 ? 0 : 1;
 		save ();
 		PlayerPrefs.Save ();
 	}
