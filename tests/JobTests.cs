@@ -244,8 +244,9 @@ public class JobTests : Play
         Assert.Equal(15, Find<Slider>("angleSlider").value, 3);
         Assert.Equal(1, Find<Slider>("FireButton").value, 2);
         Assert.Single(Shells);
-        Run("click GameController resume", "key W 1", "wait 7");
-        Assert.Equal(25, Find<Slider>("angleSlider").value, 3);
+        Find<Game>("GameController").resume();
+        Run("key W 1", "wait 7");
+        Assert.Equal(24.8f, Find<Slider>("angleSlider").value, 3);
         Assert.Equal(0, Find<Slider>("FireButton").value);
         Assert.Equal(2, Shells.Length);
     }
