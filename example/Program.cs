@@ -53,12 +53,17 @@ public static class Program
         }
     }
 
-    /// <summary>What a UI control's event does: calls the method on the named active object's component that has it.</summary>
+    /// <summary>
+    /// What a UI control's event does: calls the method on the named active object's component that
+    /// has it, or else on the scene's script that the control's event targets. A disabled button does nothing.
+    /// </summary>
     static void Click(string[] a)
     {
         object[] args = a.Length < 4 ? new object[0] : new object[] { bool.TryParse(a[3], out bool b) ? b : float.Parse(a[3], CultureInfo.InvariantCulture) };
         GameObject target = GameObject.Find(a[1]) ?? throw new ArgumentException("no active object " + a[1]);
-        foreach (MonoBehaviour c in target.GetComponents<MonoBehaviour>())
+        Button button = target.GetComponent<Button>();
+        if (button && !button.interactable) throw new ArgumentException(a[1] + " is disabled");
+        foreach (MonoBehaviour c in target.GetComponents<MonoBehaviour>().Concat(Object.FindObjectsOfType<MonoBehaviour>()))
         {
             MethodInfo method = c.GetType().GetMethod(a[2], args.Select(x => x.GetType()).ToArray());
             if (method == null) continue;

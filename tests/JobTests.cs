@@ -173,14 +173,15 @@ public class JobTests : Play
     public void Job13_TheShopSellsUpgradesForFameAndPlaySavesAndStartsLevel1()
     {
         PlayerPrefs.SetInt("fame", 300);
-        Run("scene upgrade", "wait 0", "click UpgradeController increaseRateLevel");
+        Run("scene upgrade", "wait 0", "click rateOfFire increaseRateLevel");
         Transform rateOfFire = GameObject.Find("rateOfFire").transform;
         Assert.Equal("Fame: 200", Find<Text>("fameLabel").text);
         Assert.Equal("200", rateOfFire.Find("fame").GetComponent<Text>().text);
         Assert.Equal("Level 1", rateOfFire.Find("level").GetComponent<Text>().text);
-        Run("click UpgradeController increaseRateLevel");
+        Run("click rateOfFire increaseRateLevel");
         Assert.Equal("Fame: 0", Find<Text>("fameLabel").text);
-        Assert.False(Find<Button>("damage").interactable);
+        Assert.Throws<ArgumentException>(() => Run("click damage increaseDamageLevel"));
+        Assert.Equal(0, playerData.pData.fame);
         Run("key JoystickButton0");
         Assert.Equal("level1", Host.scene);
         Assert.Contains("reloadingLevel=2", File.ReadAllText(prefs));
