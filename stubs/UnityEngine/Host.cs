@@ -120,7 +120,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.ToList().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(c => !c.gone && c.gameObject.activeInHierarchy);
+            Object.FindObjectsOfType<MonoBehaviour>().Where(c => !c.gone && c.gameObject.activeInHierarchy);
 
         /// <summary>Calls Awake on each script of an active object that has not had it yet.</summary>
         internal static void Wake()
