@@ -50,6 +50,9 @@ public class Terra : MonoBehaviour {
 
         int alphaMapX = (int)(delkaAlphaMap.x / alphaAxisDiv);
         int alphaMapZ = (int)(delkaAlphaMap.z / alphaAxisDiv);
+        // Keeps the square read around the impact inside the alphamap.
+        alphaMapX = Mathf.Clamp(alphaMapX, alphaRadius, tData.alphamapWidth - alphaRadius);
+        alphaMapZ = Mathf.Clamp(alphaMapZ, alphaRadius, tData.alphamapHeight - alphaRadius);
 
         // Reads a square of side 2 * alphaRadius centred on the impact. This local variable
         // shadows the field, so the snapshot stays untouched.

@@ -44,9 +44,9 @@ public class impact : MonoBehaviour {
 
             if (damageable != null)
             {
-                // When the collider hit is tagged Enemy, every damageable in the radius takes full
-                // damage, the player included.
-                if (other.tag == "Enemy")
+                // The enemy whose collider the shell hit takes full damage; the others in the
+                // radius take splash damage.
+                if (other.tag == "Enemy" && hitColliders[i] == other)
                 {
                     game.directHit();
                     damageable.TakeDamage(m_MaxDamage);

@@ -41,6 +41,7 @@ public class movement : MonoBehaviour
 				Speed = maxSpeed;
 			}
 		} else {
+			turnInput = 0;
 			Speed -= Time.deltaTime*2;
 			if(Speed<0){
 				Speed = 0;

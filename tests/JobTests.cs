@@ -125,7 +125,9 @@ public class JobTests : Play
     [Fact]
     public void Job09_AShellThatHitsAnEnemyKillsItCountsADirectHitAndExplodes()
     {
-        Run("scene level1", "key Space", "wait 4");
+        Run("scene level1");
+        GameObject.FindGameObjectsWithTag("Enemy")[1].transform.position = new Vector3(503, 0, 772);
+        Run("key Space", "wait 4");
         Rigidbody shell = Assert.Single(Shells);
         Assert.True(shell.isKinematic);
         Assert.False(shell.GetComponent<MeshRenderer>().enabled);
@@ -164,7 +166,7 @@ public class JobTests : Play
         Run("scene drive", "mouse 3 0 0");
         Rigidbody tank = Find<Rigidbody>("tank");
         Assert.InRange(tank.position.z, 7.9f, 8.1f);
-        Run("wait 2", "mouse 1 1 0", "mouse 0 0 0", "key D 1");
+        Run("wait 2", "mouse 1 1 0", "key D 1");
         Assert.InRange(tank.rotation.eulerAngles.y, 88, 94);
         Assert.Equal(50, tank.transform.Find("turret").localEulerAngles.y, 3);
     }

@@ -75,6 +75,7 @@ namespace UnityEngine
         public static float Min(float a, float b) => Math.Min(a, b);
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Sqrt(float f) => MathF.Sqrt(f);
+        public static int Clamp(int value, int min, int max) => Math.Min(Math.Max(value, min), max);
     }
 
     public static class Random
