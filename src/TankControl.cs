@@ -115,7 +115,7 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
         gun.transform.localEulerAngles = new Vector3(-gunAngle, 0, 0);
         game = GameObject.Find("GameController").GetComponent<Game>();
         // Scales touch drags to screen density; a 163 dpi screen gives 1.
-        sensitivity = (float)Screen.dpi / 163f;
+        sensitivity = Screen.dpi / 163f;
         // Each reloading level multiplies the 7 s reload by 0.92, so level 2 gives 7 * 0.92 * 0.92
         // ≈ 5.92 s.
         for(int i=0; i<playerData.pData.reloadingLevel; i++)
@@ -146,8 +146,8 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
 
         // Touches right of 70% of the width and below 40% of the height are ignored for aiming.
         // This leaves that corner to the on-screen controls.
-        SWidth = (int)((double)Screen.width * 0.7);
-        SHeight = (int)((double)Screen.height * 0.4);
+        SWidth = (int)(Screen.width * 0.7);
+        SHeight = (int)(Screen.height * 0.4);
 
         HealthbarInit();
 	}
@@ -283,8 +283,7 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
                 {
                     if ((newTargetX + turret.localEulerAngles.y) > restrictRotation)
                     {
-                        Vector3 test = turret.localEulerAngles;
-                        newTargetX = restrictRotation - test.y;
+                        newTargetX = restrictRotation - turret.localEulerAngles.y;
                     }
                 }
             }
@@ -339,13 +338,12 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
     public void Fire(float vel)
     {
         ReloadTime = restartReloadTime;
-        Vector3 v = new Vector3(0,0,0);
-        v = spawn.position - gun.position;
-        var cloned = Instantiate(shell, spawn.position, spawn.rotation) as GameObject;
+        Vector3 v = spawn.position - gun.position;
+        var cloned = Instantiate(shell, spawn.position, spawn.rotation);
         playerData.pData.totalShots++;
         playerData.pData.save();
        
-        Destroy(Instantiate(explosionPrefab, spawn.position, spawn.rotation) as GameObject, 3.0f);
+        Destroy(Instantiate(explosionPrefab, spawn.position, spawn.rotation), 3.0f);
         gunFire.Play();
         // Launch speed grows with gun angle. At 15° and velocity 4 it is (15 + 3) * 4 = 72 along
         // the barrel direction.

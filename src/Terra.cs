@@ -36,7 +36,7 @@ public class Terra : MonoBehaviour {
 
         alphaAxisDiv = tData.size.x / tData.alphamapWidth;
         // radius is given in heightmap samples and converted here to alphamap samples.
-        alphaRadius = (int)(radius * (float)tData.alphamapWidth / (float)tData.heightmapWidth);
+        alphaRadius = (int)(radius * (float)tData.alphamapWidth / tData.heightmapWidth);
 
         // The snapshot must be taken before any TerraForm call changes the terrain.
         saveData();
@@ -73,7 +73,7 @@ public class Terra : MonoBehaviour {
             {
                 if (i * i + j * j <= alphaRadius * alphaRadius)
                 {
-                    dist = (float)Mathf.Sqrt(i * i + j * j);	//od stredu
+                    dist = Mathf.Sqrt(i * i + j * j);	//od stredu
                     distMul = dist / alphaRadius;	// 0-1
                     // The inner scorchedShare of the radius is fully cleared. Beyond it, strength
                     // falls toward scorchedShare at the edge; with 0.5, a point at 0.75 of the

@@ -23,7 +23,7 @@ public class UINavigation : MonoBehaviour {
     void Start ()
     {
         GameObject.Find("mute").GetComponent<Toggle>().isOn = (playerData.pData.mute > 0);
-        GameObject.Find("more").gameObject.SetActive(false);
+        GameObject.Find("more").SetActive(false);
         //Load the level so it's cached
         ao = SceneManager.LoadSceneAsync("level1");
         // level1 loads in the background but activates only when play sets this flag.

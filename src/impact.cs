@@ -80,7 +80,7 @@ public class impact : MonoBehaviour {
         Vector3 impactPosition = this.transform.position;
         impactPosition.y += 1;
         
-        Destroy(Instantiate(explosionPrefab, impactPosition, Quaternion.identity) as GameObject, 3.0f);
+        Destroy(Instantiate(explosionPrefab, impactPosition, Quaternion.identity), 3.0f);
         // Stops physics and hides the shell so it cannot trigger again, while keeping it alive 1.2
         // s.
         rb.isKinematic = true;
