@@ -32,11 +32,11 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
     public float deflectionRange = 0.97f;
     private AudioSource gunFire;
 
-    private int SWidth;
-    private int SHeight;
+    private int controlsLeft;
+    private int controlsTop;
 
 	private Vector2 []startPos = new Vector2[10];
-	private Vector2 []lastPos = new Vector2[10];
+	private Vector2 []lastSpeed = new Vector2[10];
     private Slider healthBar;
     private Slider angleSlider;
     private Slider fireButton;
@@ -146,8 +146,8 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
 
         // Touches right of 70% of the width and below 40% of the height are ignored for aiming.
         // This leaves that corner to the on-screen controls.
-        SWidth = (int)(Screen.width * 0.7);
-        SHeight = (int)(Screen.height * 0.4);
+        controlsLeft = (int)(Screen.width * 0.7);
+        controlsTop = (int)(Screen.height * 0.4);
 
         HealthbarInit();
 	}
@@ -200,41 +200,41 @@ public class TankControl : MonoBehaviour, IImpact, ITakeDamage {
             // no touches.
             if (Input.touchCount > 0) // nejakej dotek se deje
 			{
-                // startPos and lastPos hold 10 slots, indexed by touch order.
+                // startPos and lastSpeed hold 10 slots, indexed by touch order.
                 for(i=0; i<Input.touchCount; i++)
                 {
-                    if(Input.GetTouch(i).position.x > SWidth && Input.GetTouch(i).position.y < SHeight)
+                    if(Input.GetTouch(i).position.x > controlsLeft && Input.GetTouch(i).position.y < controlsTop)
                     {
                         continue;
                     }
                     // prvni dotek, nastavit odkud to zacalo
                     if (Input.GetTouch(i).phase == TouchPhase.Began) {
                         startPos[i] = Input.GetTouch(i).position;
-                        lastPos[i] = Vector2.zero;
+                        lastSpeed[i] = Vector2.zero;
 
                     } else {
                         // startPos is reset every frame, so this is the movement since the
                         // previous frame, not since the touch began.
-                        Vector2 WTF = Input.GetTouch(i).position - startPos[i];
+                        Vector2 delta = Input.GetTouch(i).position - startPos[i];
 
                         startPos[i] = Input.GetTouch(i).position;
 
                         // avarage system
-                        Vector2 avg = WTF*(sensitivity*playerData.pData.sensitivity) / Time.deltaTime;
+                        Vector2 avg = delta*(sensitivity*playerData.pData.sensitivity) / Time.deltaTime;
                         avg /= 85;
                         avg.y = avg.y / 2;
                         // A frame with no movement reuses the previous speed once and then clears
                         // it, which smooths out uneven touch events.
                         if(avg == Vector2.zero)
                         {
-                            if(lastPos[i] != Vector2.zero)
+                            if(lastSpeed[i] != Vector2.zero)
                             {
-                                avg = lastPos[i];
-                                lastPos[i] = Vector2.zero;
+                                avg = lastSpeed[i];
+                                lastSpeed[i] = Vector2.zero;
                             }
                         }else
                         {
-                            lastPos[i] = avg;
+                            lastSpeed[i] = avg;
                         }
 
                         speedY = avg.y;

@@ -46,10 +46,10 @@ public class Terra : MonoBehaviour {
 
 	public void TerraForm(Vector3 impactPoint)
     {
-        Vector3 delkaAlphaMap = impactPoint - terrain.transform.position;
+        Vector3 impactOffset = impactPoint - terrain.transform.position;
 
-        int alphaMapX = (int)(delkaAlphaMap.x / alphaAxisDiv);
-        int alphaMapZ = (int)(delkaAlphaMap.z / alphaAxisDiv);
+        int alphaMapX = (int)(impactOffset.x / alphaAxisDiv);
+        int alphaMapZ = (int)(impactOffset.z / alphaAxisDiv);
         // Keeps the square read around the impact inside the alphamap.
         alphaMapX = Mathf.Clamp(alphaMapX, alphaRadius, tData.alphamapWidth - alphaRadius);
         alphaMapZ = Mathf.Clamp(alphaMapZ, alphaRadius, tData.alphamapHeight - alphaRadius);

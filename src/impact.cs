@@ -12,7 +12,7 @@ public class impact : MonoBehaviour {
     public float m_ExplosionRadius = 5;
     public float m_MaxDamage = 100;
     private Rigidbody rb;
-    private MeshRenderer mc;
+    private MeshRenderer meshRenderer;
     private Game game;
     private TankControl tc;
 
@@ -20,7 +20,7 @@ public class impact : MonoBehaviour {
         // Removes the shell after 10 s if it never hits anything.
         Destroy(gameObject, 10.0f);
         rb = GetComponent<Rigidbody>();
-        mc = gameObject.GetComponent<MeshRenderer>();
+        meshRenderer = gameObject.GetComponent<MeshRenderer>();
         game = GameObject.Find("GameController").GetComponent<Game>();
         tc = GameObject.FindGameObjectWithTag("Player").GetComponent<TankControl>();
     }
@@ -85,7 +85,7 @@ public class impact : MonoBehaviour {
         // s.
         rb.isKinematic = true;
         rb.detectCollisions = false;
-        mc.enabled = false;
+        meshRenderer.enabled = false;
 
         Destroy(gameObject, 1.2f); //wait for explosion to appear
 
