@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The start: does the host's part for the game's scripts on the engine's stand-in. Starts in the
-/// build list's first scene, reads one command a line and shows the screen as text; the end of
+/// Runs the game: does the host's part for the game's scripts on the engine's stand-in. Starts in
+/// the build list's first scene, reads one command a line and shows the screen as text; the end of
 /// input saves PlayerPrefs, as quitting the game does.
 /// </summary>
 public static class Program

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules and limits that the jobs rest on.</summary>
+/// <summary>The rules and limits that the game rests on.</summary>
 public class RuleTests : Play
 {
     static float GunAngle => Find<Slider>("angleSlider").value;

@@ -6,11 +6,11 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>One test a job of JOBS.md, numbered as there.</summary>
-public class JobTests : Play
+/// <summary>What each scene and script does as a player plays it.</summary>
+public class GameplayTests : Play
 {
     [Fact]
-    public void Job01_IntroFillsInStagesThenOpensTheTutorialOnAFirstRunAndTheMenuLater()
+    public void IntroFillsInStagesThenOpensTheTutorialOnAFirstRunAndTheMenuLater()
     {
         Run("scene intro", "wait 2.6");
         Assert.Equal(0.15f, Find<Image>("text1").fillAmount);
@@ -24,7 +24,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job02_TutorialIgnoresInputForATenthOfASecondThenOpensTheMenu()
+    public void TutorialIgnoresInputForATenthOfASecondThenOpensTheMenu()
     {
         Run("scene tutorial", "key Space");
         Assert.Equal("tutorial", Host.scene);
@@ -33,7 +33,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job03_MenuShowsTheSavedMuteHidesMoreAndPlayStartsLevel1AtLevel1()
+    public void MenuShowsTheSavedMuteHidesMoreAndPlayStartsLevel1AtLevel1()
     {
         PlayerPrefs.SetInt("mute", 1);
         Run("scene menu", "click UINavigation showStats");
@@ -47,7 +47,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job03_ChangeMuteSilencesTheGameAndANewRunStartsMuted()
+    public void ChangeMuteSilencesTheGameAndANewRunStartsMuted()
     {
         Run("scene menu", "click UINavigation changeMute true");
         Assert.Equal(0, AudioListener.volume);
@@ -59,7 +59,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job04_StatisticsShowTheTotalsResetTimeAndCloseOnAReleaseAfterATenth()
+    public void StatisticsShowTheTotalsResetTimeAndCloseOnAReleaseAfterATenth()
     {
         foreach (string total in new[] { "totalFame", "totalKills", "directHits", "totalShots", "totalDamage" })
             PlayerPrefs.SetInt(total, total.Length);
@@ -73,7 +73,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job05_PlayerDataOutlivesLoadsSavesEveryFieldAndASecondRunReadsItBack()
+    public void PlayerDataOutlivesLoadsSavesEveryFieldAndASecondRunReadsItBack()
     {
         Console.SetIn(new StringReader("scene menu\nclick playerData setSensitivity 2.5\nscene statistics"));
         Program.Main();
@@ -88,7 +88,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job06_AimingRaisesTheGunTenDegreesASecondAndShowsTheAngle()
+    public void AimingRaisesTheGunTenDegreesASecondAndShowsTheAngle()
     {
         Run("scene level1", "key W 1");
         Assert.Equal("25.0 °", Find<Text>("angleText").text);
@@ -96,7 +96,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job07_SpaceFiresAShellAlongTheBarrelWithAMuzzleExplosionAndSound()
+    public void SpaceFiresAShellAlongTheBarrelWithAMuzzleExplosionAndSound()
     {
         Run("scene level1", "key Space");
         Vector3 velocity = Assert.Single(Shells).velocity;
@@ -109,7 +109,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job08_BoughtLevelsSetReloadDamageArmourAndDeflection()
+    public void BoughtLevelsSetReloadDamageArmourAndDeflection()
     {
         PlayerPrefs.SetInt("reloadingLevel", 2);
         PlayerPrefs.SetInt("damageLevel", 3);
@@ -123,7 +123,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job09_AShellThatHitsAnEnemyKillsItCountsADirectHitAndExplodes()
+    public void AShellThatHitsAnEnemyKillsItCountsADirectHitAndExplodes()
     {
         Run("scene level1");
         GameObject.FindGameObjectsWithTag("Enemy")[1].transform.position = new Vector3(503, 0, 772);
@@ -137,7 +137,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job10_ExplosionPlaysItsParticlesAndIsGoneAfterFiveSeconds()
+    public void ExplosionPlaysItsParticlesAndIsGoneAfterFiveSeconds()
     {
         Run("scene level1");
         GameObject explosion = Object.Instantiate(Player.explosionPrefab, Vector3.zero, Quaternion.identity);
@@ -148,7 +148,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job11_ALandingShellScorchesAndClearsTheTerrainUntilTheLevelGoes()
+    public void ALandingShellScorchesAndClearsTheTerrainUntilTheLevelGoes()
     {
         Run("scene level1");
         TerrainData data = Find<Terrain>("terrain").terrainData;
@@ -161,7 +161,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job12_TheHeldMouseDrivesTheTankUpToSpeedFourAndTurnsIt()
+    public void TheHeldMouseDrivesTheTankUpToSpeedFourAndTurnsIt()
     {
         Run("scene drive", "mouse 3 0 0");
         Rigidbody tank = Find<Rigidbody>("tank");
@@ -172,7 +172,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job13_TheShopSellsUpgradesForFameAndPlaySavesAndStartsLevel1()
+    public void TheShopSellsUpgradesForFameAndPlaySavesAndStartsLevel1()
     {
         PlayerPrefs.SetInt("fame", 300);
         Run("scene upgrade", "wait 0", "click rateOfFire increaseRateLevel");
@@ -190,7 +190,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job14_KillingEveryEnemyShowsTheWinPanelAndAClickStartsTheNextLevel()
+    public void KillingEveryEnemyShowsTheWinPanelAndAClickStartsTheNextLevel()
     {
         Run("scene level1");
         Drop(500, 772);
@@ -204,7 +204,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job15_TheFameLabelShowsTheFameTheLevelBeganWith()
+    public void TheFameLabelShowsTheFameTheLevelBeganWith()
     {
         PlayerPrefs.SetInt("fame", 125);
         Run("scene level1", "wait 0");
@@ -214,7 +214,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job16_EnemyShellsLowerThePlayersHealthAndAtZeroTheShopOpens()
+    public void EnemyShellsLowerThePlayersHealthAndAtZeroTheShopOpens()
     {
         Run("scene level1", "wait 0");
         Player.deflectionRange = 1;
@@ -226,7 +226,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job17_EnemiesFireEverySevenSecondsAndDieForAKillWorth25Fame()
+    public void EnemiesFireEverySevenSecondsAndDieForAKillWorth25Fame()
     {
         Run("scene level1", "wait 6.9");
         Assert.Empty(Shells);
@@ -240,7 +240,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job18_PauseStopsTimeAimingReloadingAndEnemyFireUntilResume()
+    public void PauseStopsTimeAimingReloadingAndEnemyFireUntilResume()
     {
         Run("scene level1", "click Player Fire 1", "click GameController pause", "key W 1", "wait 10");
         Assert.Equal(0, Time.timeScale);
@@ -255,14 +255,14 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void Job19_TheBackgroundShowsOtherBGFromTheFirstFrame()
+    public void TheBackgroundShowsOtherBGFromTheFirstFrame()
     {
         Run("scene menu", "wait 0");
         Assert.Equal("otherBG", Find<Image>("background").sprite.name);
     }
 
     [Fact]
-    public void Job20_TheScreenshotSceneWritesShotPngOfTheScreensSize()
+    public void TheScreenshotSceneWritesShotPngOfTheScreensSize()
     {
         File.Delete("shot.png");
         Run("scene screenshot", "wait 0");
